@@ -4,6 +4,7 @@ using System.Collections;
 public class Car : MonoBehaviour
 {
 	private Rigidbody rb;
+	[SerializeField]
 	private float force;
 	private bool destroyed;
 	private bool flyin;

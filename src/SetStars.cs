@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SetStars : MonoBehaviour {
+
+	public GameObject[] stars;
+
+	public void SetLevelStars(int starsWon){
+
+		// Shows the first starsWon stars and hides the rest.
+		for (int i = 0; i < stars.Length; i++) {
+			stars [i].SetActive (i < starsWon);
+		}
+	}
+}

@@ -1,0 +1,548 @@
+// Stand-in for the Unity engine, which is not on these machines: the types and members that src/
+// calls, plainly, and the host's side (Host), which builds a scene and runs its frames. Not Unity.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+#pragma warning disable CS0660, CS0661
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		public virtual string name { get; set; }
+		internal bool dead;
+
+		static bool Gone(Object o) => ReferenceEquals(o, null) || o.dead;
+		public static bool operator ==(Object a, Object b) => Gone(a) ? Gone(b) : !Gone(b) && ReferenceEquals(a, b);
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !Gone(o);
+		public override string ToString() => name;
+
+		// Takes effect at the end of the frame.
+		public static void Destroy(Object o) => Host.doomed.Add(o);
+
+		public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, original.transform.rotation);
+
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+		{
+			GameObject copy = original.Clone(null, original.name + "(Clone)");
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
+			if (copy.activeSelf) Host.Send(copy, "OnEnable");
+			return copy;
+		}
+
+		public static Object FindObjectOfType(Type type) =>
+			Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+	}
+
+	public class GameObject : Object
+	{
+		public Transform transform;
+		public int layer;
+		public bool activeSelf { get; private set; } = true;
+		internal List<Component> components = new List<Component>();
+
+		public GameObject(string name)
+		{
+			this.name = name;
+			transform = AddComponent<Transform>();
+			Host.objects.Add(this);
+		}
+
+		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+		public void SetActive(bool value)
+		{
+			bool was = activeInHierarchy;
+			activeSelf = value;
+			if (was != activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
+		}
+
+		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+
+		public T AddComponent<T>() where T : Component, new()
+		{
+			T c = new T { gameObject = this };
+			components.Add(c);
+			return c;
+		}
+
+		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+		internal GameObject Clone(Transform parent, string name)
+		{
+			GameObject copy = new GameObject(name) { layer = layer, activeSelf = activeSelf };
+			copy.transform.parent = parent;
+			copy.transform.localPosition = transform.localPosition;
+			copy.transform.localRotation = transform.localRotation;
+			foreach (Component c in components.Skip(1))
+			{
+				Component k = (Component)c.Copy();
+				k.gameObject = copy;
+				if (k is MonoBehaviour b) b.started = false;
+				copy.components.Add(k);
+			}
+			foreach (Transform child in transform) child.gameObject.Clone(copy.transform, child.gameObject.name);
+			return copy;
+		}
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform => gameObject.transform;
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
+		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public T GetComponentInParent<T>() => GetComponent<T>() ?? (transform.parent == null ? default : transform.parent.GetComponentInParent<T>());
+		internal object Copy() => MemberwiseClone();
+
+		// The state that the Inspector would show: the public fields, an object by its name.
+		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+			.Select(f => $" {f.Name}={(f.GetValue(this) is Object o ? o.name : f.GetValue(this))}"));
+	}
+
+	public class MonoBehaviour : Component
+	{
+		public bool enabled = true;
+		internal bool started;
+
+		// Invokes and coroutines run on game time.
+		public void Invoke(string methodName, float time) => Host.timers.Add(new Host.Timer { owner = this, method = methodName, at = Time.time + time });
+		public void CancelInvoke() => Host.timers.RemoveAll(t => t.owner == this && t.method != null);
+		public void StartCoroutine(IEnumerator routine) => Host.Resume(new Host.Timer { owner = this, routine = routine });
+		public void StopAllCoroutines() => Host.timers.RemoveAll(t => t.owner == this && t.routine != null);
+
+		// Calls a message by name, private ones too, as the engine does.
+		internal void Send(string message, params object[] args) =>
+			GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Vector3 localPosition;
+		internal Quaternion localRotation = Quaternion.identity;
+		Transform parentTransform;
+		readonly List<Transform> children = new List<Transform>();
+
+		public Vector3 position
+		{
+			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
+			set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+		}
+
+		public Quaternion rotation
+		{
+			get => parent == null ? localRotation : parent.rotation * localRotation;
+			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+		}
+
+		// Keeps its place in the world.
+		public Transform parent
+		{
+			get => parentTransform;
+			set
+			{
+				Vector3 p = position;
+				Quaternion r = rotation;
+				parentTransform?.children.Remove(this);
+				parentTransform = value;
+				value?.children.Add(this);
+				position = p;
+				rotation = r;
+			}
+		}
+
+		public Vector3 eulerAngles => rotation.eulerAngles;
+		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 up => rotation * Vector3.up;
+
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
+			position += relativeTo == Space.World ? translation : rotation * translation;
+
+		public void LookAt(Transform target)
+		{
+			Vector3 d = target.position - position;
+			rotation = Quaternion.Euler(-(float)(Math.Asin(d.y / d.magnitude) * 180 / Math.PI), (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI), 0);
+		}
+
+		public Transform FindChild(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
+		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+
+		public static Vector3 zero => new Vector3(0, 0, 0);
+		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 right => new Vector3(1, 0, 0);
+		public static Vector3 forward => new Vector3(0, 0, 1);
+		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
+		public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
+		public static Vector3 operator *(float f, Vector3 a) => a * f;
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
+		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
+	}
+
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+		internal static Quaternion AngleAxis(float degrees, Vector3 axis)
+		{
+			float s = (float)Math.Sin(degrees * Math.PI / 360);
+			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(degrees * Math.PI / 360));
+		}
+
+		// About z, then x, then y.
+		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+
+		public Vector3 eulerAngles => new Vector3(
+			Degrees(Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1))),
+			Degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
+			Degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+
+		static float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
+
+		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+			a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
+			return new Vector3(r.x, r.y, r.z);
+		}
+
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp(t, 0, 1);
+			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w, sign = dot < 0 ? -1 : 1;
+			double angle = Math.Acos(Math.Min(dot * sign, 1)), sin = Math.Sin(angle);
+			float p = sin < 1e-5 ? 1 - t : (float)(Math.Sin((1 - t) * angle) / sin);
+			float q = sign * (sin < 1e-5 ? t : (float)(Math.Sin(t * angle) / sin));
+			return new Quaternion(a.x * p + b.x * q, a.y * p + b.y * q, a.z * p + b.z * q, a.w * p + b.w * q);
+		}
+	}
+
+	public static class Mathf
+	{
+		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+	}
+
+	public static class Random
+	{
+		static readonly System.Random random = new System.Random();
+		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+		public static int Range(int min, int max) => random.Next(min, max);
+	}
+
+	public struct LayerMask
+	{
+		public int value;
+		public static implicit operator int(LayerMask mask) => mask.value;
+		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+	}
+
+	public class SerializeField : Attribute { }
+	public enum Space { World, Self }
+	public enum ForceMode { Force, Impulse }
+	public static class Time { public static float time, deltaTime, timeScale = 1, fixedDeltaTime = 0.02f; }
+	public static class Screen { public static int width = 1920, height = 1080; public static float dpi = 96; }
+	public static class Input { public static Vector3 mousePosition; }
+	public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
+
+	public static class Application
+	{
+		public static int targetFrameRate;
+		public static void Quit() => Host.quit = true;
+	}
+
+	public static class PlayerPrefs
+	{
+		internal static Dictionary<string, int> values = new Dictionary<string, int>();
+		public static int GetInt(string key) => values.GetValueOrDefault(key);
+		public static void SetInt(string key, int value) => values[key] = value;
+		public static bool HasKey(string key) => values.ContainsKey(key);
+	}
+
+	public class WaitForSeconds
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) => this.seconds = seconds;
+	}
+
+	// Mass and inertia are 1; no gravity and no contacts.
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity;
+
+		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += mode == ForceMode.Impulse ? torque : torque * Time.fixedDeltaTime;
+		public bool IsSleeping() => velocity.magnitude < 0.1f && angularVelocity.magnitude < 0.1f;
+
+		internal void Step(float dt)
+		{
+			transform.position += velocity * dt;
+			float turn = angularVelocity.magnitude;
+			if (turn > 0) rotation = Quaternion.AngleAxis(turn * dt * 180 / (float)Math.PI, angularVelocity * (1 / turn)) * rotation;
+		}
+	}
+
+	// An axis-aligned box centred on its transform.
+	public class BoxCollider : Component { public Vector3 size = new Vector3(1, 1, 1); }
+	public struct RaycastHit { public Vector3 point; }
+	public class Collision { public GameObject gameObject; }
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, -1, out hitInfo);
+
+		// The nearest box of the mask's layers that the ray enters within maxDistance.
+		static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
+		{
+			hit = default;
+			bool found = false;
+			direction = direction * (1 / direction.magnitude);
+			foreach (BoxCollider box in Host.objects.Where(g => g.activeInHierarchy && (layerMask >> g.layer & 1) == 1).SelectMany(g => g.components).OfType<BoxCollider>())
+			{
+				float near = 0, far = maxDistance;
+				for (int i = 0; i < 3; i++)
+				{
+					// Along an axis that the ray doesn't move on, both are infinite, of one sign when it is outside.
+					float from = origin[i] - box.transform.position[i], half = box.size[i] / 2;
+					float t1 = (-half - from) / direction[i], t2 = (half - from) / direction[i];
+					near = Math.Max(near, Math.Min(t1, t2));
+					far = Math.Min(far, Math.Max(t1, t2));
+				}
+				if (near <= far)
+				{
+					found = true;
+					maxDistance = near;
+					hit.point = origin + direction * near;
+				}
+			}
+			return found;
+		}
+	}
+
+	public class Camera : Component
+	{
+		public float fieldOfView = 60;
+
+		public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
+
+		public Ray ScreenPointToRay(Vector3 pos)
+		{
+			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360);
+			Vector3 view = new Vector3((2 * pos.x / Screen.width - 1) * tan * Screen.width / Screen.height, (2 * pos.y / Screen.height - 1) * tan, 1);
+			return new Ray(transform.position, transform.rotation * view);
+		}
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Component
+	{
+		public float pitch = 1;
+		public bool isPlaying;
+		public void Play() => isPlaying = true;
+	}
+
+	public class Animator : Component
+	{
+		public string trigger;
+		public void SetTrigger(string name) => trigger = name;
+	}
+
+	// The host's side, not Unity's API: builds a scene and runs its frames.
+	public static class Host
+	{
+		internal class Timer { public MonoBehaviour owner; public string method; public IEnumerator routine; public float at; }
+
+		public static List<GameObject> objects = new List<GameObject>();
+		public static bool quit;
+		internal static List<Object> doomed = new List<Object>();
+		internal static List<Timer> timers = new List<Timer>();
+		internal static int sceneToLoad = -1;
+		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+		static bool building;
+		static float fixedTime;
+
+		// A fresh start of the game, with scene 0 built by the given builder.
+		public static void Start(Action scene0)
+		{
+			objects.ToList().ForEach(Remove);
+			doomed.Clear();
+			timers.Clear();
+			PlayerPrefs.values.Clear();
+			Time.time = fixedTime = 0;
+			Time.timeScale = 1;
+			Time.fixedDeltaTime = 0.02f;
+			Application.targetFrameRate = 0;
+			quit = false;
+			sceneToLoad = -1;
+			scenes[0] = scene0;
+			Load(0);
+		}
+
+		// The old scene goes; the new one's Inspector values are set before OnEnable.
+		static void Load(int scene)
+		{
+			doomed.AddRange(objects.Where(g => g.transform.parent == null));
+			Flush();
+			Console.WriteLine("Scene " + scene + " loaded");
+			building = true;
+			scenes[scene]();
+			building = false;
+			foreach (GameObject g in objects.Where(g => g.transform.parent == null && g.activeSelf).ToList()) Send(g, "OnEnable");
+		}
+
+		// Runs frames for that many seconds of real time, or until the game quits.
+		public static void Run(float seconds)
+		{
+			for (float t = 0; t < seconds && !quit; t += Frame()) { }
+		}
+
+		public static float Frame()
+		{
+			float real = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+			Time.deltaTime = real * Time.timeScale;
+			Time.time += Time.deltaTime;
+			foreach (MonoBehaviour b in Live().Where(b => !b.started))
+			{
+				b.started = true;
+				b.Send("Start");
+			}
+			for (; Time.fixedDeltaTime > 0 && fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
+			{
+				foreach (MonoBehaviour b in Live()) b.Send("FixedUpdate");
+				foreach (Rigidbody body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList()) body.Step(Time.fixedDeltaTime);
+			}
+			foreach (MonoBehaviour b in Live()) b.Send("Update");
+			foreach (Timer t in timers.Where(t => t.at <= Time.time).OrderBy(t => t.at).ToList())
+			{
+				if (!timers.Remove(t) || !t.owner) continue;
+				if (t.method != null) t.owner.Send(t.method);
+				else if (t.owner.gameObject.activeInHierarchy) Resume(t);
+			}
+			Flush();
+			if (sceneToLoad >= 0) Load(sceneToLoad);
+			sceneToLoad = -1;
+			return real;
+		}
+
+		static List<MonoBehaviour> Live() =>
+			objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+
+		// Runs a coroutine to its next yield; a WaitForSeconds holds it for that much game time.
+		internal static void Resume(Timer t)
+		{
+			if (!t.routine.MoveNext()) return;
+			t.at = Time.time + (t.routine.Current is WaitForSeconds wait ? wait.seconds : 0);
+			timers.Add(t);
+		}
+
+		// OnEnable or OnDisable to the enabled behaviours of an object and of its active children.
+		internal static void Send(GameObject g, string message)
+		{
+			if (building) return;
+			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList()) b.Send(message);
+			foreach (Transform child in g.transform) if (child.gameObject.activeSelf) Send(child.gameObject, message);
+		}
+
+		// The physics reports that a touched other.
+		public static void Collide(GameObject a, GameObject other)
+		{
+			foreach (MonoBehaviour b in a.components.OfType<MonoBehaviour>().ToList()) b.Send("OnCollisionEnter", new Collision { gameObject = other });
+		}
+
+		// The Destroys of this frame, and those that OnDisable asks for.
+		static void Flush()
+		{
+			for (int i = 0; i < doomed.Count; i++)
+			{
+				if (!doomed[i]) continue;
+				if (doomed[i] is GameObject g)
+				{
+					if (g.activeInHierarchy) Send(g, "OnDisable");
+					g.transform.parent = null;
+					Remove(g);
+				}
+				else
+				{
+					Component c = (Component)doomed[i];
+					if (c is MonoBehaviour b && b.enabled && c.gameObject.activeInHierarchy) b.Send("OnDisable");
+					c.gameObject.components.Remove(c);
+					c.dead = true;
+				}
+			}
+			doomed.Clear();
+		}
+
+		static void Remove(GameObject g)
+		{
+			g.dead = true;
+			objects.Remove(g);
+			g.components.ForEach(c => c.dead = true);
+			foreach (Transform child in g.transform) Remove(child.gameObject);
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Slider : Component { public float value = 1; }
+	public class Button : Component { public bool interactable = true; }
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		// Loads at the end of the frame.
+		public static void LoadScene(int sceneBuildIndex) => Host.sceneToLoad = sceneBuildIndex;
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	public static class Analytics
+	{
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) =>
+			Console.WriteLine("Analytics " + customEventName + ":" + string.Concat(eventData.Select(p => $" {p.Key}={p.Value}")));
+	}
+}
+
+namespace TMPro
+{
+	public class TextMeshProUGUI : UnityEngine.Component { public string text; }
+}
