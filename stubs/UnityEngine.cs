@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine, which is not on these machines: the types and members that src/
-// calls, plainly, and the host's side (Host), which builds a scene and runs its frames. Not Unity.
+// Stand-in for the Unity engine: the members that src/ calls, plainly, and the host's side (Host).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using N = System.Numerics;
 #pragma warning disable CS0660, CS0661
 
 namespace UnityEngine
@@ -15,14 +15,12 @@ namespace UnityEngine
 		internal bool dead;
 
 		static bool Gone(Object o) => ReferenceEquals(o, null) || o.dead;
-		public static bool operator ==(Object a, Object b) => Gone(a) ? Gone(b) : !Gone(b) && ReferenceEquals(a, b);
+		public static bool operator ==(Object a, Object b) => Gone(a) ? Gone(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Gone(o);
 		public override string ToString() => name;
-
-		// Takes effect at the end of the frame.
 		public static void Destroy(Object o) => Host.doomed.Add(o);
-
+		public static Object FindObjectOfType(Type type) => Host.All<Component>().FirstOrDefault(type.IsInstanceOfType);
 		public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, original.transform.rotation);
 
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -33,9 +31,6 @@ namespace UnityEngine
 			if (copy.activeSelf) Host.Send(copy, "OnEnable");
 			return copy;
 		}
-
-		public static Object FindObjectOfType(Type type) =>
-			Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public class GameObject : Object
@@ -53,6 +48,9 @@ namespace UnityEngine
 		}
 
 		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
 		public void SetActive(bool value)
 		{
@@ -61,9 +59,6 @@ namespace UnityEngine
 			if (was != activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
 		}
 
-		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T c = new T { gameObject = this };
@@ -71,21 +66,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-
 		internal GameObject Clone(Transform parent, string name)
 		{
 			GameObject copy = new GameObject(name) { layer = layer, activeSelf = activeSelf };
 			copy.transform.parent = parent;
-			copy.transform.localPosition = transform.localPosition;
-			copy.transform.localRotation = transform.localRotation;
-			foreach (Component c in components.Skip(1))
-			{
-				Component k = (Component)c.Copy();
-				k.gameObject = copy;
-				if (k is MonoBehaviour b) b.started = false;
-				copy.components.Add(k);
-			}
+			(copy.transform.localPosition, copy.transform.rotation) = (transform.localPosition, transform.rotation);
+			copy.components.AddRange(components.Skip(1).Select(c => c.CopyTo(copy)));
 			foreach (Transform child in transform) child.gameObject.Clone(copy.transform, child.gameObject.name);
 			return copy;
 		}
@@ -98,9 +84,16 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T GetComponentInParent<T>() => GetComponent<T>() ?? (transform.parent == null ? default : transform.parent.GetComponentInParent<T>());
-		internal object Copy() => MemberwiseClone();
 
-		// The state that the Inspector would show: the public fields, an object by its name.
+		internal Component CopyTo(GameObject g)
+		{
+			Component c = (Component)MemberwiseClone();
+			c.gameObject = g;
+			if (c is MonoBehaviour b) b.started = false;
+			return c;
+		}
+
+		// The state that the Inspector shows: the public fields, an object by its name.
 		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
 			.Select(f => $" {f.Name}={(f.GetValue(this) is Object o ? o.name : f.GetValue(this))}"));
 	}
@@ -110,13 +103,11 @@ namespace UnityEngine
 		public bool enabled = true;
 		internal bool started;
 
-		// Invokes and coroutines run on game time.
 		public void Invoke(string methodName, float time) => Host.timers.Add(new Host.Timer { owner = this, method = methodName, at = Time.time + time });
 		public void CancelInvoke() => Host.timers.RemoveAll(t => t.owner == this && t.method != null);
 		public void StartCoroutine(IEnumerator routine) => Host.Resume(new Host.Timer { owner = this, routine = routine });
 		public void StopAllCoroutines() => Host.timers.RemoveAll(t => t.owner == this && t.routine != null);
 
-		// Calls a message by name, private ones too, as the engine does.
 		internal void Send(string message, params object[] args) =>
 			GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
 	}
@@ -124,68 +115,54 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		internal Vector3 localPosition;
-		internal Quaternion localRotation = Quaternion.identity;
+		public Quaternion rotation = Quaternion.identity;
 		Transform parentTransform;
 		readonly List<Transform> children = new List<Transform>();
 
+		// A child moves with its parent, keeping its own rotation.
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-			set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+			get => parent == null ? localPosition : parent.position + localPosition;
+			set => localPosition = parent == null ? value : value - parent.position;
 		}
 
-		public Quaternion rotation
-		{
-			get => parent == null ? localRotation : parent.rotation * localRotation;
-			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
-		}
-
-		// Keeps its place in the world.
 		public Transform parent
 		{
 			get => parentTransform;
 			set
 			{
 				Vector3 p = position;
-				Quaternion r = rotation;
 				parentTransform?.children.Remove(this);
 				parentTransform = value;
 				value?.children.Add(this);
 				position = p;
-				rotation = r;
 			}
 		}
 
 		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-			position += relativeTo == Space.World ? translation : rotation * translation;
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? translation : rotation * translation;
+		public Transform FindChild(string name) => children.FirstOrDefault(c => c.name == name);
+		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void LookAt(Transform target)
 		{
 			Vector3 d = target.position - position;
 			rotation = Quaternion.Euler(-(float)(Math.Asin(d.y / d.magnitude) * 180 / Math.PI), (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI), 0);
 		}
-
-		public Transform FindChild(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}
 
 	public struct Vector3
 	{
 		public float x, y, z;
-
-		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
+		public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
-
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
@@ -195,53 +172,27 @@ namespace UnityEngine
 		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
+	// Hands the rotation maths on to System.Numerics, whose yaw, pitch and roll turn in Unity's order.
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-		internal static Quaternion AngleAxis(float degrees, Vector3 axis)
-		{
-			float s = (float)Math.Sin(degrees * Math.PI / 360);
-			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(degrees * Math.PI / 360));
-		}
-
-		// About z, then x, then y.
-		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		internal N.Quaternion q;
+		Quaternion(N.Quaternion q) => this.q = q;
+		public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp(t, 0, 1)));
+		public static Quaternion Euler(float x, float y, float z) => new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Radian, x * Radian, z * Radian));
 		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+		const float Radian = (float)Math.PI / 180;
 
-		public Vector3 eulerAngles => new Vector3(
-			Degrees(Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1))),
-			Degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
-			Degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
-
-		static float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
-
-		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-			a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-		public static Vector3 operator *(Quaternion q, Vector3 v)
+		public static Vector3 operator *(Quaternion a, Vector3 v)
 		{
-			Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
-			return new Vector3(r.x, r.y, r.z);
+			N.Vector3 r = N.Vector3.Transform(new N.Vector3(v.x, v.y, v.z), a.q);
+			return new Vector3(r.X, r.Y, r.Z);
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp(t, 0, 1);
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w, sign = dot < 0 ? -1 : 1;
-			double angle = Math.Acos(Math.Min(dot * sign, 1)), sin = Math.Sin(angle);
-			float p = sin < 1e-5 ? 1 - t : (float)(Math.Sin((1 - t) * angle) / sin);
-			float q = sign * (sin < 1e-5 ? t : (float)(Math.Sin(t * angle) / sin));
-			return new Quaternion(a.x * p + b.x * q, a.y * p + b.y * q, a.z * p + b.z * q, a.w * p + b.w * q);
-		}
+		public Vector3 eulerAngles => new Vector3(Degrees(Math.Asin(Mathf.Clamp(2 * (q.W * q.X - q.Y * q.Z), -1, 1))),
+			Degrees(Math.Atan2(2 * (q.X * q.Z + q.W * q.Y), 1 - 2 * (q.X * q.X + q.Y * q.Y))), Degrees(Math.Atan2(2 * (q.X * q.Y + q.W * q.Z), 1 - 2 * (q.X * q.X + q.Z * q.Z))));
+
+		static float Degrees(double radians) => (float)((radians / Radian + 360) % 360);
 	}
 
 	public static class Mathf
@@ -271,6 +222,11 @@ namespace UnityEngine
 	public static class Screen { public static int width = 1920, height = 1080; public static float dpi = 96; }
 	public static class Input { public static Vector3 mousePosition; }
 	public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
+	public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
+	public class BoxCollider : Component { public Vector3 size = new Vector3(1, 1, 1); }
+	public struct RaycastHit { public Vector3 point; }
+	public class Collision { public GameObject gameObject; }
+	public class AudioClip : Object { }
 
 	public static class Application
 	{
@@ -286,17 +242,10 @@ namespace UnityEngine
 		public static bool HasKey(string key) => values.ContainsKey(key);
 	}
 
-	public class WaitForSeconds
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) => this.seconds = seconds;
-	}
-
 	// Mass and inertia are 1; no gravity and no contacts.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += mode == ForceMode.Impulse ? torque : torque * Time.fixedDeltaTime;
@@ -305,20 +254,14 @@ namespace UnityEngine
 		internal void Step(float dt)
 		{
 			transform.position += velocity * dt;
-			float turn = angularVelocity.magnitude;
-			if (turn > 0) rotation = Quaternion.AngleAxis(turn * dt * 180 / (float)Math.PI, angularVelocity * (1 / turn)) * rotation;
+			rotation = Quaternion.Euler(transform.eulerAngles + angularVelocity * (dt * 180 / (float)Math.PI));
 		}
 	}
-
-	// An axis-aligned box centred on its transform.
-	public class BoxCollider : Component { public Vector3 size = new Vector3(1, 1, 1); }
-	public struct RaycastHit { public Vector3 point; }
-	public class Collision { public GameObject gameObject; }
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction);
 	}
 
 	public static class Physics
@@ -326,29 +269,22 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, -1, out hitInfo);
 
-		// The nearest box of the mask's layers that the ray enters within maxDistance.
+		// The nearest box collider, axis-aligned and centred on its transform, that the ray enters.
 		static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
 		{
 			hit = default;
 			bool found = false;
 			direction = direction * (1 / direction.magnitude);
-			foreach (BoxCollider box in Host.objects.Where(g => g.activeInHierarchy && (layerMask >> g.layer & 1) == 1).SelectMany(g => g.components).OfType<BoxCollider>())
+			foreach (BoxCollider box in Host.All<BoxCollider>().Where(b => (layerMask >> b.gameObject.layer & 1) == 1))
 			{
 				float near = 0, far = maxDistance;
 				for (int i = 0; i < 3; i++)
 				{
-					// Along an axis that the ray doesn't move on, both are infinite, of one sign when it is outside.
-					float from = origin[i] - box.transform.position[i], half = box.size[i] / 2;
-					float t1 = (-half - from) / direction[i], t2 = (half - from) / direction[i];
-					near = Math.Max(near, Math.Min(t1, t2));
-					far = Math.Min(far, Math.Max(t1, t2));
+					// On an axis the ray doesn't move along, both are infinite, of one sign when it is outside.
+					float from = origin[i] - box.transform.position[i], t1 = (-box.size[i] / 2 - from) / direction[i], t2 = (box.size[i] / 2 - from) / direction[i];
+					(near, far) = (Math.Max(near, Math.Min(t1, t2)), Math.Min(far, Math.Max(t1, t2)));
 				}
-				if (near <= far)
-				{
-					found = true;
-					maxDistance = near;
-					hit.point = origin + direction * near;
-				}
+				if (near <= far) (found, maxDistance, hit.point) = (true, near, origin + direction * near);
 			}
 			return found;
 		}
@@ -356,19 +292,15 @@ namespace UnityEngine
 
 	public class Camera : Component
 	{
-		public float fieldOfView = 60;
-
 		public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
 
+		// A field of view of 60 degrees.
 		public Ray ScreenPointToRay(Vector3 pos)
 		{
-			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360);
-			Vector3 view = new Vector3((2 * pos.x / Screen.width - 1) * tan * Screen.width / Screen.height, (2 * pos.y / Screen.height - 1) * tan, 1);
-			return new Ray(transform.position, transform.rotation * view);
+			float tan = (float)Math.Tan(Math.PI / 6);
+			return new Ray(transform.position, transform.rotation * new Vector3((2 * pos.x - Screen.width) / Screen.height * tan, (2 * pos.y / Screen.height - 1) * tan, 1));
 		}
 	}
-
-	public class AudioClip : Object { }
 
 	public class AudioSource : Component
 	{
@@ -393,24 +325,17 @@ namespace UnityEngine
 		internal static List<Object> doomed = new List<Object>();
 		internal static List<Timer> timers = new List<Timer>();
 		internal static int sceneToLoad = -1;
-		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+		static Action scene0;
 		static bool building;
 		static float fixedTime;
 
-		// A fresh start of the game, with scene 0 built by the given builder.
-		public static void Start(Action scene0)
+		// A fresh start of the game, whose scene 0 the builder makes.
+		public static void Start(Action builder)
 		{
 			objects.ToList().ForEach(Remove);
-			doomed.Clear();
-			timers.Clear();
-			PlayerPrefs.values.Clear();
-			Time.time = fixedTime = 0;
-			Time.timeScale = 1;
-			Time.fixedDeltaTime = 0.02f;
-			Application.targetFrameRate = 0;
-			quit = false;
-			sceneToLoad = -1;
-			scenes[0] = scene0;
+			(doomed, timers, PlayerPrefs.values) = (new List<Object>(), new List<Timer>(), new Dictionary<string, int>());
+			(Time.time, fixedTime, Time.timeScale, Time.fixedDeltaTime) = (0, 0, 1, 0.02f);
+			(Application.targetFrameRate, quit, sceneToLoad, scene0) = (0, false, -1, builder);
 			Load(0);
 		}
 
@@ -421,12 +346,11 @@ namespace UnityEngine
 			Flush();
 			Console.WriteLine("Scene " + scene + " loaded");
 			building = true;
-			scenes[scene]();
+			scene0();
 			building = false;
-			foreach (GameObject g in objects.Where(g => g.transform.parent == null && g.activeSelf).ToList()) Send(g, "OnEnable");
+			objects.Where(g => g.transform.parent == null && g.activeSelf).ToList().ForEach(g => Send(g, "OnEnable"));
 		}
 
-		// Runs frames for that many seconds of real time, or until the game quits.
 		public static void Run(float seconds)
 		{
 			for (float t = 0; t < seconds && !quit; t += Frame()) { }
@@ -444,10 +368,10 @@ namespace UnityEngine
 			}
 			for (; Time.fixedDeltaTime > 0 && fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
 			{
-				foreach (MonoBehaviour b in Live()) b.Send("FixedUpdate");
-				foreach (Rigidbody body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList()) body.Step(Time.fixedDeltaTime);
+				Live().ForEach(b => b.Send("FixedUpdate"));
+				All<Rigidbody>().ForEach(body => body.Step(Time.fixedDeltaTime));
 			}
-			foreach (MonoBehaviour b in Live()) b.Send("Update");
+			Live().ForEach(b => b.Send("Update"));
 			foreach (Timer t in timers.Where(t => t.at <= Time.time).OrderBy(t => t.at).ToList())
 			{
 				if (!timers.Remove(t) || !t.owner) continue;
@@ -460,10 +384,9 @@ namespace UnityEngine
 			return real;
 		}
 
-		static List<MonoBehaviour> Live() =>
-			objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+		internal static List<T> All<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
+		static List<MonoBehaviour> Live() => All<MonoBehaviour>().Where(b => b.enabled).ToList();
 
-		// Runs a coroutine to its next yield; a WaitForSeconds holds it for that much game time.
 		internal static void Resume(Timer t)
 		{
 			if (!t.routine.MoveNext()) return;
@@ -471,21 +394,19 @@ namespace UnityEngine
 			timers.Add(t);
 		}
 
-		// OnEnable or OnDisable to the enabled behaviours of an object and of its active children.
 		internal static void Send(GameObject g, string message)
 		{
 			if (building) return;
-			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList()) b.Send(message);
+			g.GetComponents<MonoBehaviour>().Where(b => b.enabled).ToList().ForEach(b => b.Send(message));
 			foreach (Transform child in g.transform) if (child.gameObject.activeSelf) Send(child.gameObject, message);
 		}
 
-		// The physics reports that a touched other.
 		public static void Collide(GameObject a, GameObject other)
 		{
-			foreach (MonoBehaviour b in a.components.OfType<MonoBehaviour>().ToList()) b.Send("OnCollisionEnter", new Collision { gameObject = other });
+			foreach (MonoBehaviour b in a.GetComponents<MonoBehaviour>()) b.Send("OnCollisionEnter", new Collision { gameObject = other });
 		}
 
-		// The Destroys of this frame, and those that OnDisable asks for.
+		// The Destroys of this frame, and those that OnDisable adds.
 		static void Flush()
 		{
 			for (int i = 0; i < doomed.Count; i++)
@@ -497,9 +418,8 @@ namespace UnityEngine
 					g.transform.parent = null;
 					Remove(g);
 				}
-				else
+				else if (doomed[i] is Component c)
 				{
-					Component c = (Component)doomed[i];
 					if (c is MonoBehaviour b && b.enabled && c.gameObject.activeInHierarchy) b.Send("OnDisable");
 					c.gameObject.components.Remove(c);
 					c.dead = true;
@@ -526,11 +446,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		// Loads at the end of the frame.
-		public static void LoadScene(int sceneBuildIndex) => Host.sceneToLoad = sceneBuildIndex;
-	}
+	public static class SceneManager { public static void LoadScene(int sceneBuildIndex) => Host.sceneToLoad = sceneBuildIndex; }
 }
 
 namespace UnityEngine.Analytics
