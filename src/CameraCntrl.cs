@@ -3,20 +3,15 @@ using UnityEngine;
 public class CameraCntrl : MonoBehaviour {
 
 	public Transform target;
-	private Transform trans;
-
-	void Start () {
-		trans = transform;
-	}
 
 	void Update () {
 
 		if (target) {
-			trans.LookAt (target);
+			transform.LookAt (target);
 		}
 	}
 
-	// The wreck is left behind: the camera stops turning after it.
+	// The wreck is left behind.
 	public void Destroyed(){
 
 		target = null;

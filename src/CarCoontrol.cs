@@ -1,5 +1,5 @@
 using UnityEngine;
 
-// The player's car. GameManager finds it on the car and hands it to CarHandler and DamageHandler.
+// The player's car, which GameManager hands to CarHandler and DamageHandler.
 public class CarCoontrol : MonoBehaviour {
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 public class CollidersFollow : MonoBehaviour {
 
 	private Transform place;
-	private Transform trans;
 
 	static CollidersFollow instance = null;
 
@@ -18,15 +17,11 @@ public class CollidersFollow : MonoBehaviour {
 		}
 	}
 
-	void Start () {
-		trans = transform;
-	}
-
 	void Update () {
 
 		if (place) {
-			trans.position = place.position;
-			trans.rotation = place.rotation;
+			transform.position = place.position;
+			transform.rotation = place.rotation;
 		}
 	}
 

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>
-/// Keeps the level being played (0 is the main menu). The one scene plays whichever level curLevel
-/// names, so a level is started by loading scene 0 anew.
-/// </summary>
+// curLevel is the level being played (0 is the main menu): scene 0 plays whichever level it names.
 public class LvlController1 : MonoBehaviour {
 
 	public static int curLevel;

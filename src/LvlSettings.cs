@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A level's numbers, on its root: the star limits (the one-star limit is also the car count) and
-/// the car's top speed.
-/// </summary>
+// A level's star limits (the one-star one is also its car count) and top speed.
 public class LvlSettings : MonoBehaviour {
 
 	public int threeStars;
