@@ -70,7 +70,7 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(name) { layer = layer, activeSelf = activeSelf };
 			copy.transform.parent = parent;
-			(copy.transform.localPosition, copy.transform.rotation) = (transform.localPosition, transform.rotation);
+			(copy.transform.position, copy.transform.rotation) = (transform.position, transform.rotation);
 			copy.components.AddRange(components.Skip(1).Select(c => c.CopyTo(copy)));
 			foreach (Transform child in transform) child.gameObject.Clone(copy.transform, child.gameObject.name);
 			return copy;
@@ -114,28 +114,18 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		internal Vector3 localPosition;
+		Vector3 place;
+		public Transform parent;
 		public Quaternion rotation = Quaternion.identity;
-		Transform parentTransform;
-		readonly List<Transform> children = new List<Transform>();
 
-		// A child moves with its parent, keeping its own rotation.
+		// The children move with it, keeping their own rotation.
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + localPosition;
-			set => localPosition = parent == null ? value : value - parent.position;
-		}
-
-		public Transform parent
-		{
-			get => parentTransform;
+			get => place;
 			set
 			{
-				Vector3 p = position;
-				parentTransform?.children.Remove(this);
-				parentTransform = value;
-				value?.children.Add(this);
-				position = p;
+				foreach (Transform child in this) child.position += value - place;
+				place = value;
 			}
 		}
 
@@ -143,8 +133,8 @@ namespace UnityEngine
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? translation : rotation * translation;
-		public Transform FindChild(string name) => children.FirstOrDefault(c => c.name == name);
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+		public Transform FindChild(string name) => this.Cast<Transform>().FirstOrDefault(c => c.name == name);
+		public IEnumerator GetEnumerator() => Host.objects.Select(g => g.transform).Where(t => ReferenceEquals(t.parent, this)).ToList().GetEnumerator();
 
 		public void LookAt(Transform target)
 		{
@@ -415,7 +405,6 @@ namespace UnityEngine
 				if (doomed[i] is GameObject g)
 				{
 					if (g.activeInHierarchy) Send(g, "OnDisable");
-					g.transform.parent = null;
 					Remove(g);
 				}
 				else if (doomed[i] is Component c)
