@@ -1,5 +1,4 @@
-// The engine's part: builds the scene (a placeholder for the engine's scene file), runs its frames
-// and passes on the commands read from standard input (see README.md).
+// The engine's part: builds the scene, runs its frames and passes on the commands (README.md).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -15,14 +14,8 @@ public static class Example
 		Host.Start(BuildScene);
 		for (string line; !Host.quit && (line = Console.ReadLine()) != null;)
 		{
-			try
-			{
-				Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("error: " + e.GetBaseException().Message);
-			}
+			try { Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
+			catch (Exception e) { Console.WriteLine("error: " + e.GetBaseException().Message); }
 		}
 	}
 
@@ -41,7 +34,7 @@ public static class Example
 		else if (w[0] == "hit") Host.Collide(g, Find(w, ref i));
 		else
 		{
-			// A button, an Inspector event or another script: a public method or field of a component, or SetActive.
+			// As a button or another script does: a component's method or field, or SetActive.
 			object target = g.GetComponents<Component>().Append<object>(g).FirstOrDefault(t => Member(t, w, i) != null);
 			if (Member(target, w, i) is FieldInfo f) f.SetValue(target, To(w[i + 1], f.FieldType));
 			else if (Member(target, w, i) is MethodInfo m) m.Invoke(target, m.GetParameters().Select((p, k) => To(w[i + 1 + k], p.ParameterType)).ToArray());
@@ -49,7 +42,7 @@ public static class Example
 		}
 	}
 
-	// The object that the words from w[i] on name (a name may hold spaces); i moves past it.
+	// The object that the words from w[i] name (a name may hold spaces); i moves past it.
 	static GameObject Find(string[] w, ref int i)
 	{
 		for (int j = i + 1; j <= w.Length; j++)
@@ -81,7 +74,6 @@ public static class Example
 	static T Add<T>(string name, GameObject parent = null, bool active = true, Vector3 position = default) where T : Component, new() =>
 		Make(name, parent, active, position).AddComponent<T>();
 
-	// The player's car: CAR, and the prefab of the cars that replace it.
 	static GameObject PlayerCar(string name, GameObject parent)
 	{
 		GameObject car = Make(name, parent);
@@ -95,7 +87,7 @@ public static class Example
 		return car;
 	}
 
-	// Scene 0 with its Inspector values; it plays the level that LvlController1.curLevel names.
+	// A placeholder for scene 0 and its Inspector values.
 	public static void BuildScene()
 	{
 		GameManager manager = Add<GameManager>("GameManager");
@@ -122,44 +114,44 @@ public static class Example
 
 		LvlSettings level = Add<LvlSettings>("Level");
 		(level.threeStars, level.twoStars, level.oneStar, level.maxSpeed) = (1, 2, 4, 120);
-		Make("STARTPOINT", level.gameObject, true, new Vector3(0, 0.5f, -20));
+		Make("STARTPOINT", level.gameObject, true, new(0, 0.5f, -20));
 		GameObject car = PlayerCar("CAR", level.gameObject);
 		GameObject prefabs = Make("Prefabs", null, false);
 		manager.carPrefab = PlayerCar("CarPrefab", prefabs);
 
-		manager.camControl = Add<CameraCntrl>("CarCam", null, true, new Vector3(0, 5, -35));
+		manager.camControl = Add<CameraCntrl>("CarCam", null, true, new(0, 5, -35));
 		manager.camControl.target = car.transform;
 		manager.camControl.gameObject.AddComponent<AudioSource>();
-		PlaceObejcts placement = Add<PlaceObejcts>("Main Camera", null, true, new Vector3(0, 10, -40));
+		PlaceObejcts placement = Add<PlaceObejcts>("Main Camera", null, true, new(0, 10, -40));
 		placement.gameObject.AddComponent<Camera>();
 		placement.enabled = false;
-		placement.camPos = Make("CamPos", null, true, new Vector3(0, 20, -20)).transform;
+		placement.camPos = Make("CamPos", null, true, new(0, 20, -20)).transform;
 		placement.camPos.rotation = Quaternion.Euler(45, 0, 0);
 		placement.ramp = Make("Ramp", prefabs);
 		placement.canvasGame = Make("CanvasGame");
 		placement.canvasPlacement = Make("CanvasPlacement", null, false);
 		(placement.smoothFollow, placement.smoothLook) = (5, 5);
 
-		BoxCollider ground = Add<BoxCollider>("Ground", null, true, new Vector3(0, -0.5f, 0));
+		BoxCollider ground = Add<BoxCollider>("Ground", null, true, new(0, -0.5f, 0));
 		(ground.gameObject.layer, ground.size) = (9, new Vector3(1000, 1, 1000));
-		Car traffic = Add<Car>("TrafficCar", null, true, new Vector3(10, 0.5f, 0));
+		Car traffic = Add<Car>("TrafficCar", null, true, new(10, 0.5f, 0));
 		// Private [SerializeField] fields, set as the Inspector sets them.
 		typeof(Car).GetField("lmask", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, (LayerMask)(1 << 9));
 		typeof(Car).GetField("force", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, 3f);
-		traffic.driver = Make("Driver", traffic.gameObject, true, new Vector3(10, 1, 0));
-		traffic.fire = Make("Fire", traffic.gameObject, false, new Vector3(10, 1, 0));
+		traffic.driver = Make("Driver", traffic.gameObject, true, new(10, 1, 0));
+		traffic.fire = Make("Fire", traffic.gameObject, false, new(10, 1, 0));
 		traffic.gameObject.AddComponent<Rigidbody>();
 		traffic.gameObject.AddComponent<AudioSource>();
-		GameObject prop = Add<Rigidbody>("Prop", null, true, new Vector3(5, 0.5f, 10)).gameObject;
+		GameObject prop = Add<Rigidbody>("Prop", null, true, new(5, 0.5f, 10)).gameObject;
 		prop.AddComponent<RemoveRB>();
 		prop.AddComponent<BoxCollider>();
-		GameObject crate = Add<AddRBToProp>("Crate", null, true, new Vector3(7, 0.5f, 10)).gameObject;
+		GameObject crate = Add<AddRBToProp>("Crate", null, true, new(7, 0.5f, 10)).gameObject;
 		crate.AddComponent<BoxCollider>();
 		crate.layer = 8;
 
-		MenuCamMove menuCam = Add<MenuCamMove>("MenuCam", null, true, new Vector3(0, 5, -15));
+		MenuCamMove menuCam = Add<MenuCamMove>("MenuCam", null, true, new(0, 5, -15));
 		(menuCam.target, menuCam.speed) = (level.transform, 5);
-		Add<OrientToCam>("Sign", null, true, new Vector3(0, 2, 10)).cam = placement.transform;
+		Add<OrientToCam>("Sign", null, true, new(0, 2, 10)).cam = placement.transform;
 		Add<TextMeshProUGUI>("LevelText").gameObject.AddComponent<GetLevelNmbr>();
 		AdjustButSize buttons = Add<AdjustButSize>("Buttons");
 		(buttons.tabButtons, buttons.normButtons) = (new[] { Make("TabButton") }, new[] { Make("PhoneButton") });

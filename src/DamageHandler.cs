@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class DamageHandler : MonoBehaviour {
 
-	// The car whose damage is watched.
 	public CarCoontrol car;
 
 	static DamageHandler instance = null;

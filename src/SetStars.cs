@@ -6,7 +6,6 @@ public class SetStars : MonoBehaviour {
 
 	public void SetLevelStars(int starsWon){
 
-		// Shows the first starsWon stars and hides the rest.
 		for (int i = 0; i < stars.Length; i++) {
 			stars [i].SetActive (i < starsWon);
 		}

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => Gone(a) ? Gone(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Gone(o);
-		public override string ToString() => name;
 		public static void Destroy(Object o) => Host.doomed.Add(o);
 		public static Object FindObjectOfType(Type type) => Host.All<Component>().FirstOrDefault(type.IsInstanceOfType);
 		public static GameObject Instantiate(GameObject original) => Instantiate(original, original.transform.position, original.transform.rotation);
@@ -38,7 +37,7 @@ namespace UnityEngine
 		public Transform transform;
 		public int layer;
 		public bool activeSelf { get; private set; } = true;
-		internal List<Component> components = new List<Component>();
+		internal List<Component> components = new();
 
 		public GameObject(string name)
 		{
@@ -103,9 +102,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		internal bool started;
 
-		public void Invoke(string methodName, float time) => Host.timers.Add(new Host.Timer { owner = this, method = methodName, at = Time.time + time });
+		public void Invoke(string methodName, float time) => Host.timers.Add(new() { owner = this, method = methodName, at = Time.time + time });
 		public void CancelInvoke() => Host.timers.RemoveAll(t => t.owner == this && t.method != null);
-		public void StartCoroutine(IEnumerator routine) => Host.Resume(new Host.Timer { owner = this, routine = routine });
+		public void StartCoroutine(IEnumerator routine) => Host.Resume(new() { owner = this, routine = routine });
 		public void StopAllCoroutines() => Host.timers.RemoveAll(t => t.owner == this && t.routine != null);
 
 		internal void Send(string message, params object[] args) =>
@@ -118,7 +117,7 @@ namespace UnityEngine
 		public Transform parent;
 		public Quaternion rotation = Quaternion.identity;
 
-		// The children move with it, keeping their own rotation.
+		// Children move with it.
 		public Vector3 position
 		{
 			get => place;
@@ -147,39 +146,39 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
-		public static Vector3 zero => new Vector3(0, 0, 0);
-		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 right => new Vector3(1, 0, 0);
-		public static Vector3 forward => new Vector3(0, 0, 1);
+		public static Vector3 zero => new(0, 0, 0);
+		public static Vector3 up => new(0, 1, 0);
+		public static Vector3 right => new(1, 0, 0);
+		public static Vector3 forward => new(0, 0, 1);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
-		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
-		public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
+		public static Vector3 operator *(Vector3 a, float f) => new(a.x * f, a.y * f, a.z * f);
 		public static Vector3 operator *(float f, Vector3 a) => a * f;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
 		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
-	// Hands the rotation maths on to System.Numerics, whose yaw, pitch and roll turn in Unity's order.
+	// System.Numerics does the maths; its yaw, pitch and roll turn in Unity's order.
 	public struct Quaternion
 	{
 		internal N.Quaternion q;
 		Quaternion(N.Quaternion q) => this.q = q;
-		public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp(t, 0, 1)));
-		public static Quaternion Euler(float x, float y, float z) => new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Radian, x * Radian, z * Radian));
+		public static Quaternion identity => new(N.Quaternion.Identity);
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp(t, 0, 1)));
+		public static Quaternion Euler(float x, float y, float z) => new(N.Quaternion.CreateFromYawPitchRoll(y * Radian, x * Radian, z * Radian));
 		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 		const float Radian = (float)Math.PI / 180;
 
 		public static Vector3 operator *(Quaternion a, Vector3 v)
 		{
 			N.Vector3 r = N.Vector3.Transform(new N.Vector3(v.x, v.y, v.z), a.q);
-			return new Vector3(r.X, r.Y, r.Z);
+			return new(r.X, r.Y, r.Z);
 		}
 
-		public Vector3 eulerAngles => new Vector3(Degrees(Math.Asin(Mathf.Clamp(2 * (q.W * q.X - q.Y * q.Z), -1, 1))),
+		public Vector3 eulerAngles => new(Degrees(Math.Asin(Mathf.Clamp(2 * (q.W * q.X - q.Y * q.Z), -1, 1))),
 			Degrees(Math.Atan2(2 * (q.X * q.Z + q.W * q.Y), 1 - 2 * (q.X * q.X + q.Y * q.Y))), Degrees(Math.Atan2(2 * (q.X * q.Y + q.W * q.Z), 1 - 2 * (q.X * q.X + q.Z * q.Z))));
 
 		static float Degrees(double radians) => (float)((radians / Radian + 360) % 360);
@@ -202,7 +201,7 @@ namespace UnityEngine
 	{
 		public int value;
 		public static implicit operator int(LayerMask mask) => mask.value;
-		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+		public static implicit operator LayerMask(int value) => new() { value = value };
 	}
 
 	public class SerializeField : Attribute { }
@@ -213,7 +212,7 @@ namespace UnityEngine
 	public static class Input { public static Vector3 mousePosition; }
 	public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 	public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
-	public class BoxCollider : Component { public Vector3 size = new Vector3(1, 1, 1); }
+	public class BoxCollider : Component { public Vector3 size = new(1, 1, 1); }
 	public struct RaycastHit { public Vector3 point; }
 	public class Collision { public GameObject gameObject; }
 	public class AudioClip : Object { }
@@ -226,7 +225,7 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		internal static Dictionary<string, int> values = new Dictionary<string, int>();
+		internal static Dictionary<string, int> values = new();
 		public static int GetInt(string key) => values.GetValueOrDefault(key);
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static bool HasKey(string key) => values.ContainsKey(key);
@@ -259,7 +258,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, -1, out hitInfo);
 
-		// The nearest box collider, axis-aligned and centred on its transform, that the ray enters.
+		// The nearest box, axis-aligned and centred on its transform, that the ray enters.
 		static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
 		{
 			hit = default;
@@ -270,7 +269,6 @@ namespace UnityEngine
 				float near = 0, far = maxDistance;
 				for (int i = 0; i < 3; i++)
 				{
-					// On an axis the ray doesn't move along, both are infinite, of one sign when it is outside.
 					float from = origin[i] - box.transform.position[i], t1 = (-box.size[i] / 2 - from) / direction[i], t2 = (box.size[i] / 2 - from) / direction[i];
 					(near, far) = (Math.Max(near, Math.Min(t1, t2)), Math.Min(far, Math.Max(t1, t2)));
 				}
@@ -284,11 +282,10 @@ namespace UnityEngine
 	{
 		public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
 
-		// A field of view of 60 degrees.
 		public Ray ScreenPointToRay(Vector3 pos)
 		{
 			float tan = (float)Math.Tan(Math.PI / 6);
-			return new Ray(transform.position, transform.rotation * new Vector3((2 * pos.x - Screen.width) / Screen.height * tan, (2 * pos.y / Screen.height - 1) * tan, 1));
+			return new(transform.position, transform.rotation * new Vector3((2 * pos.x - Screen.width) / Screen.height * tan, (2 * pos.y / Screen.height - 1) * tan, 1));
 		}
 	}
 
@@ -310,34 +307,32 @@ namespace UnityEngine
 	{
 		internal class Timer { public MonoBehaviour owner; public string method; public IEnumerator routine; public float at; }
 
-		public static List<GameObject> objects = new List<GameObject>();
+		public static List<GameObject> objects = new();
 		public static bool quit;
-		internal static List<Object> doomed = new List<Object>();
-		internal static List<Timer> timers = new List<Timer>();
+		internal static List<Object> doomed = new();
+		internal static List<Timer> timers = new();
 		internal static int sceneToLoad = -1;
 		static Action scene0;
-		static bool building;
 		static float fixedTime;
 
-		// A fresh start of the game, whose scene 0 the builder makes.
 		public static void Start(Action builder)
 		{
 			objects.ToList().ForEach(Remove);
-			(doomed, timers, PlayerPrefs.values) = (new List<Object>(), new List<Timer>(), new Dictionary<string, int>());
+			doomed.Clear();
+			timers.Clear();
+			PlayerPrefs.values.Clear();
 			(Time.time, fixedTime, Time.timeScale, Time.fixedDeltaTime) = (0, 0, 1, 0.02f);
 			(Application.targetFrameRate, quit, sceneToLoad, scene0) = (0, false, -1, builder);
 			Load(0);
 		}
 
-		// The old scene goes; the new one's Inspector values are set before OnEnable.
+		// The old scene goes; the new one gets OnEnable once its Inspector values are set.
 		static void Load(int scene)
 		{
 			doomed.AddRange(objects.Where(g => g.transform.parent == null));
 			Flush();
 			Console.WriteLine("Scene " + scene + " loaded");
-			building = true;
 			scene0();
-			building = false;
 			objects.Where(g => g.transform.parent == null && g.activeSelf).ToList().ForEach(g => Send(g, "OnEnable"));
 		}
 
@@ -386,7 +381,6 @@ namespace UnityEngine
 
 		internal static void Send(GameObject g, string message)
 		{
-			if (building) return;
 			g.GetComponents<MonoBehaviour>().Where(b => b.enabled).ToList().ForEach(b => b.Send(message));
 			foreach (Transform child in g.transform) if (child.gameObject.activeSelf) Send(child.gameObject, message);
 		}
@@ -396,7 +390,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in a.GetComponents<MonoBehaviour>()) b.Send("OnCollisionEnter", new Collision { gameObject = other });
 		}
 
-		// The Destroys of this frame, and those that OnDisable adds.
 		static void Flush()
 		{
 			for (int i = 0; i < doomed.Count; i++)
