@@ -136,7 +136,7 @@ public static class Example
 		(ground.gameObject.layer, ground.size) = (9, new Vector3(1000, 1, 1000));
 		Car traffic = Add<Car>("TrafficCar", null, true, new(10, 0.5f, 0));
 		// Private [SerializeField] fields, set as the Inspector sets them.
-		typeof(Car).GetField("lmask", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, (LayerMask)(1 << 9));
+		typeof(Car).GetField("lmask", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, new LayerMask { value = 1 << 9 });
 		typeof(Car).GetField("force", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, 3f);
 		traffic.driver = Make("Driver", traffic.gameObject, true, new(10, 1, 0));
 		traffic.fire = Make("Fire", traffic.gameObject, false, new(10, 1, 0));

@@ -24,7 +24,8 @@ namespace UnityEngine
 
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 		{
-			GameObject copy = original.Clone(null, original.name + "(Clone)");
+			GameObject copy = original.Clone(null);
+			copy.name += "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			if (copy.activeSelf) Host.Send(copy, "OnEnable");
@@ -65,13 +66,13 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal GameObject Clone(Transform parent, string name)
+		internal GameObject Clone(Transform parent)
 		{
 			GameObject copy = new GameObject(name) { layer = layer, activeSelf = activeSelf };
 			copy.transform.parent = parent;
 			(copy.transform.position, copy.transform.rotation) = (transform.position, transform.rotation);
 			copy.components.AddRange(components.Skip(1).Select(c => c.CopyTo(copy)));
-			foreach (Transform child in transform) child.gameObject.Clone(copy.transform, child.gameObject.name);
+			foreach (Transform child in transform) child.gameObject.Clone(copy.transform);
 			return copy;
 		}
 	}
@@ -82,18 +83,17 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T GetComponentInParent<T>() => GetComponent<T>() ?? (transform.parent == null ? default : transform.parent.GetComponentInParent<T>());
+		public T GetComponentInParent<T>() where T : class => GetComponent<T>() ?? transform.parent?.GetComponentInParent<T>();
 
 		internal Component CopyTo(GameObject g)
 		{
 			Component c = (Component)MemberwiseClone();
 			c.gameObject = g;
-			if (c is MonoBehaviour b) b.started = false;
 			return c;
 		}
 
 		// The state that the Inspector shows: the public fields, an object by its name.
-		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields()
 			.Select(f => $" {f.Name}={(f.GetValue(this) is Object o ? o.name : f.GetValue(this))}"));
 	}
 
@@ -156,7 +156,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
 		public static Vector3 operator *(Vector3 a, float f) => new(a.x * f, a.y * f, a.z * f);
-		public static Vector3 operator *(float f, Vector3 a) => a * f;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
 		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
@@ -201,7 +200,6 @@ namespace UnityEngine
 	{
 		public int value;
 		public static implicit operator int(LayerMask mask) => mask.value;
-		public static implicit operator LayerMask(int value) => new() { value = value };
 	}
 
 	public class SerializeField : Attribute { }
@@ -402,7 +400,6 @@ namespace UnityEngine
 				}
 				else if (doomed[i] is Component c)
 				{
-					if (c is MonoBehaviour b && b.enabled && c.gameObject.activeInHierarchy) b.Send("OnDisable");
 					c.gameObject.components.Remove(c);
 					c.dead = true;
 				}

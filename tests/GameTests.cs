@@ -38,9 +38,29 @@ public class GameTests
 		Assert.True((Find(looker).forward - d * (1 / d.magnitude)).magnitude < 0.01f);
 	}
 
-	[Fact]
-	public void ButtonsFitTheScreen() =>
-		Play("screen 1080 1920 440; call Buttons Adjust; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton", "PhoneButton active=True", "PhoneButton active=False");
+	[Theory]
+	[InlineData("Screen layout", "screen 1080 1920 440; call Buttons Adjust; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton",
+		"PhoneButton active=True", "PhoneButton active=False")]
+	[InlineData("Level start", "show CAR; show CarLives; show GameManager", "CAR active=True position=(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR")]
+	[InlineData("Engine start", "call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
+		"IngameUI active=True", "m1=2")]
+	[InlineData("Car lost", "call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone)", "x 3", "CarPrefab(Clone) active=True position=(0.00, 0.50, -20.00)")]
+	[InlineData("Last car lost", "call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; wait 4.1; show GameOverUI", "GameOverUI active=True")]
+	[InlineData("Car lost after a win", "call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
+	[InlineData("Manual reset", "call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
+		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI", "ManualResetBut active=True", "x 2", "IngameUI active=True")]
+	[InlineData("Navigation", "call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time",
+		"Level 2", "Level 0", "!time=")]
+	[InlineData("Time", "call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; "
+		+ "call GameManager Paused true; show time; show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085",
+		"timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ", "Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.02")]
+	[InlineData("Hand brake", "call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True")]
+	[InlineData("Level label", "show LevelText", "Level 1")]
+	[InlineData("Ramp placement", "screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; "
+		+ "call Main Camera RampLifted; call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
+		"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "CamPos active=True position=(10.00, 20.00, -20.00)", "CanvasGame active=True")]
+	[InlineData("Props", "show Prop; hit Prop TrafficCar; hit Prop Crate; show Crate", "10.00)\n  RemoveRB", "\n  Rigidbody", "!error")]
+	public void Job(string job, string commands, params string[] expected) => Play(commands, expected);
 
 	[Fact]
 	public void TrafficCarDrivesOnTheGroundUntilWreckedOnce()
@@ -59,27 +79,6 @@ public class GameTests
 	}
 
 	[Fact]
-	public void LevelStartPutsTheCarAtTheStartAndHandsItOn() =>
-		Play("show CAR; show CarLives; show GameManager", "CAR active=True position=(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR");
-
-	[Fact]
-	public void EngineStartCountsACar() =>
-		Play("call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1", "IngameUI active=True", "m1=2");
-
-	[Fact]
-	public void LostCarComesBackAtTheStartOrEndsTheGame()
-	{
-		Play("call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone)", "x 3", "CarPrefab(Clone) active=True position=(0.00, 0.50, -20.00)");
-		Play("call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; wait 4.1; show GameOverUI", "GameOverUI active=True");
-		Play("call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4");
-	}
-
-	[Fact]
-	public void ManualResetSpendsACarButNotTwiceAfterAWreck() =>
-		Play("call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; call GameManager ManualResetDestroyed; "
-			+ "call GameManager EngineStarted; wait 5; show CarLives; show IngameUI", "ManualResetBut active=True", "x 2", "IngameUI active=True");
-
-	[Fact]
 	public void WinGivesStarsKeepsTheBestAndShowsTheWonScreenLater()
 	{
 		string output = Play("call GameManager EngineStarted; call GameManager MissionCompleted; show Star3; wait 4.9; show CompletedUI; wait 0.2; show CompletedUI; "
@@ -87,20 +86,6 @@ public class GameTests
 			"Star3 active=True", "CompletedUI active=False", "CompletedUI active=True", "Star2 active=False", "m1=3");
 		Assert.Single(Regex.Matches(output, "FirstCompleted"));
 	}
-
-	[Fact]
-	public void NavigationLoadsLevelsAndQuits() =>
-		Play("call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time", "Level 2", "Level 0", "!time=");
-
-	[Fact]
-	public void TimeControls() =>
-		Play("call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; call GameManager Paused true; show time; "
-			+ "show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085", "timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ",
-			"Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.02");
-
-	[Fact]
-	public void HandBrakeIsOffForThreeSeconds() =>
-		Play("call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True");
 
 	[Fact]
 	public void AdsStartOnLevelZeroAndShowAfterAdTime()
@@ -111,28 +96,13 @@ public class GameTests
 	}
 
 	[Fact]
-	public void LevelLabel() => Play("show LevelText", "Level 1");
-
-	[Fact]
-	public void MenuCameraCirclesItsTarget()
-	{
-		Play("wait 1");
-		Assert.Equal(new Vector3(0, 5, -15).magnitude, Find("MenuCam").position.magnitude, 0);
-		Faces("MenuCam", "Level");
-	}
-
-	[Fact]
-	public void SignFacesTheCamera()
+	public void MenuCameraCirclesItsTargetAndTheSignFacesTheCamera()
 	{
 		Play("call Main Camera ActivatePlacement true; wait 3");
+		Assert.Equal(new Vector3(0, 5, -15).magnitude, Find("MenuCam").position.magnitude, 0);
+		Faces("MenuCam", "Level");
 		Faces("Sign", "Main Camera");
 	}
-
-	[Fact]
-	public void RampPlacement() =>
-		Play("screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; call Main Camera RampLifted; "
-			+ "call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
-			"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "CamPos active=True position=(10.00, 20.00, -20.00)", "CanvasGame active=True");
 
 	[Fact]
 	public void ExhaustComesOnOnceWithTheEngineAndGoesFourSecondsLater()
@@ -140,10 +110,6 @@ public class GameTests
 		Play("set CAR engineRunning true; wait 0.1; show Smoke1; call Smoke1 SetActive false; wait 4.1; show ExGas", "Smoke1 active=True", "ExGas active=False");
 		Assert.False(Find("Smoke1").gameObject.activeSelf);
 	}
-
-	[Fact]
-	public void SleepingPropLosesItsBodyAndAPropHitOnLayerEightTakesOne() =>
-		Play("show Prop; hit Prop TrafficCar; hit Prop Crate; show Crate", "10.00)\n  RemoveRB", "\n  Rigidbody", "!error");
 
 	[Fact]
 	public void CameraAndCollidersFollowTheCarUntilTheWreck()
