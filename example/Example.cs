@@ -34,7 +34,6 @@ public static class Example
 		else if (w[0] == "hit") Host.Collide(g, Find(w, ref i));
 		else
 		{
-			// As a button or another script does: a component's method or field, or SetActive.
 			object target = g.GetComponents<Component>().Append<object>(g).FirstOrDefault(t => Member(t, w, i) != null);
 			if (Member(target, w, i) is FieldInfo f) f.SetValue(target, To(w[i + 1], f.FieldType));
 			else if (Member(target, w, i) is MethodInfo m) m.Invoke(target, m.GetParameters().Select((p, k) => To(w[i + 1 + k], p.ParameterType)).ToArray());
@@ -42,7 +41,7 @@ public static class Example
 		}
 	}
 
-	// The object that the words from w[i] name (a name may hold spaces); i moves past it.
+	// A name may hold spaces.
 	static GameObject Find(string[] w, ref int i)
 	{
 		for (int j = i + 1; j <= w.Length; j++)
@@ -87,7 +86,7 @@ public static class Example
 		return car;
 	}
 
-	// A placeholder for scene 0 and its Inspector values.
+	// A placeholder for scene 0.
 	public static void BuildScene()
 	{
 		GameManager manager = Add<GameManager>("GameManager");
@@ -135,7 +134,6 @@ public static class Example
 		BoxCollider ground = Add<BoxCollider>("Ground", null, true, new(0, -0.5f, 0));
 		(ground.gameObject.layer, ground.size) = (9, new Vector3(1000, 1, 1000));
 		Car traffic = Add<Car>("TrafficCar", null, true, new(10, 0.5f, 0));
-		// Private [SerializeField] fields, set as the Inspector sets them.
 		typeof(Car).GetField("lmask", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, new LayerMask { value = 1 << 9 });
 		typeof(Car).GetField("force", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(traffic, 3f);
 		traffic.driver = Make("Driver", traffic.gameObject, true, new(10, 1, 0));

@@ -11,7 +11,6 @@ public class CameraCntrl : MonoBehaviour {
 		}
 	}
 
-	// The wreck is left behind.
 	public void Destroyed(){
 
 		target = null;

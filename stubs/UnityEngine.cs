@@ -92,7 +92,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		// The state that the Inspector shows: the public fields, an object by its name.
+		// What the Inspector shows.
 		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields()
 			.Select(f => $" {f.Name}={(f.GetValue(this) is Object o ? o.name : f.GetValue(this))}"));
 	}
@@ -117,7 +117,6 @@ namespace UnityEngine
 		public Transform parent;
 		public Quaternion rotation = Quaternion.identity;
 
-		// Children move with it.
 		public Vector3 position
 		{
 			get => place;
@@ -160,7 +159,6 @@ namespace UnityEngine
 		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
-	// System.Numerics does the maths; its yaw, pitch and roll turn in Unity's order.
 	public struct Quaternion
 	{
 		internal N.Quaternion q;
@@ -256,7 +254,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, -1, out hitInfo);
 
-		// The nearest box, axis-aligned and centred on its transform, that the ray enters.
+		// Boxes are axis-aligned, centred on their transforms.
 		static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
 		{
 			hit = default;
@@ -300,7 +298,7 @@ namespace UnityEngine
 		public void SetTrigger(string name) => trigger = name;
 	}
 
-	// The host's side, not Unity's API: builds a scene and runs its frames.
+	// Not Unity's: builds a scene and runs its frames.
 	public static class Host
 	{
 		internal class Timer { public MonoBehaviour owner; public string method; public IEnumerator routine; public float at; }
@@ -324,7 +322,6 @@ namespace UnityEngine
 			Load(0);
 		}
 
-		// The old scene goes; the new one gets OnEnable once its Inspector values are set.
 		static void Load(int scene)
 		{
 			doomed.AddRange(objects.Where(g => g.transform.parent == null));

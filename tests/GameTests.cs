@@ -14,8 +14,7 @@ public class GameTests
 		GameManager.adTime = 0;
 	}
 
-	// Runs the example on these commands ("; " parts lines) after 0.1 s; each text must be in what
-	// it prints, and each after a "!" must not.
+	// Each text must be in the output; each after a "!" must not.
 	static string Play(string commands, params string[] expected)
 	{
 		StringWriter output = new StringWriter();
@@ -44,8 +43,8 @@ public class GameTests
 	[InlineData("Level start", "show CAR; show CarLives; show GameManager", "CAR active=True position=(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR")]
 	[InlineData("Engine start", "call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
 		"IngameUI active=True", "m1=2")]
-	[InlineData("Car lost", "call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone)", "x 3", "CarPrefab(Clone) active=True position=(0.00, 0.50, -20.00)")]
-	[InlineData("Last car lost", "call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; wait 4.1; show GameOverUI", "GameOverUI active=True")]
+	[InlineData("Car lost", "call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone); call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; "
+		+ "wait 4.1; show GameOverUI", "x 3", "CarPrefab(Clone) active=True position=(0.00, 0.50, -20.00)", "GameOverUI active=True")]
 	[InlineData("Car lost after a win", "call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
 	[InlineData("Manual reset", "call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
 		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI", "ManualResetBut active=True", "x 2", "IngameUI active=True")]
