@@ -29,7 +29,7 @@ public static class Example
 		else if (w[0] == "show" && w[1] == "time") Console.WriteLine($"time={Time.time:0.00} timeScale={Time.timeScale} fixedDeltaTime={Time.fixedDeltaTime}");
 		else if (w[0] == "show" && w[1] == "prefs") Console.WriteLine($"{w[2]}={PlayerPrefs.GetInt(w[2])}");
 		else if (!"call set hit show".Split(' ').Contains(w[0])) Console.WriteLine("unknown command: " + w[0]);
-		else if (Find(w, ref i) is not GameObject g) Console.WriteLine("unknown object: " + string.Join(" ", w.Skip(1)));
+		else if (Find(w, ref i) is not GameObject g) Console.WriteLine("unknown object: " + w[1]);
 		else if (w[0] == "show") Console.WriteLine($"{g.name} active={g.activeInHierarchy} position={g.transform.position}" + string.Concat(g.GetComponents<Component>().Skip(1).Select(c => "\n  " + c)));
 		else if (w[0] == "hit") Host.Collide(g, Find(w, ref i));
 		else
@@ -37,11 +37,10 @@ public static class Example
 			object target = g.GetComponents<Component>().Append<object>(g).FirstOrDefault(t => Member(t, w, i) != null);
 			if (Member(target, w, i) is FieldInfo f) f.SetValue(target, To(w[i + 1], f.FieldType));
 			else if (Member(target, w, i) is MethodInfo m) m.Invoke(target, m.GetParameters().Select((p, k) => To(w[i + 1 + k], p.ParameterType)).ToArray());
-			else Console.WriteLine("unknown " + (w[0] == "set" ? "field: " : "method: ") + w[i]);
+			else Console.WriteLine("unknown member: " + w[i]);
 		}
 	}
 
-	// A name may hold spaces.
 	static GameObject Find(string[] w, ref int i)
 	{
 		for (int j = i + 1; j <= w.Length; j++)
@@ -63,7 +62,7 @@ public static class Example
 
 	static GameObject Make(string name, GameObject parent = null, bool active = true, Vector3 position = default)
 	{
-		GameObject g = new GameObject(name);
+		GameObject g = new(name);
 		g.transform.parent = parent?.transform;
 		g.transform.position = position;
 		g.SetActive(active);

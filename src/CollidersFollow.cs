@@ -6,16 +6,7 @@ public class CollidersFollow : MonoBehaviour {
 
 	static CollidersFollow instance = null;
 
-	public static CollidersFollow Instance
-	{
-		get{
-			if(instance==null)
-			{
-				instance = FindObjectOfType(typeof(CollidersFollow)) as CollidersFollow;
-			}
-			return instance;
-		}
-	}
+	public static CollidersFollow Instance => instance == null ? instance = FindObjectOfType(typeof(CollidersFollow)) as CollidersFollow : instance;
 
 	void Update () {
 

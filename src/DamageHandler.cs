@@ -6,16 +6,7 @@ public class DamageHandler : MonoBehaviour {
 
 	static DamageHandler instance = null;
 
-	public static DamageHandler Instance
-	{
-		get{
-			if(instance==null)
-			{
-				instance = FindObjectOfType(typeof(DamageHandler)) as DamageHandler;
-			}
-			return instance;
-		}
-	}
+	public static DamageHandler Instance => instance == null ? instance = FindObjectOfType(typeof(DamageHandler)) as DamageHandler : instance;
 
 	public void AssignCar(CarCoontrol carC){
 

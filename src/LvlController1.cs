@@ -8,16 +8,7 @@ public class LvlController1 : MonoBehaviour {
 
 	static LvlController1 instance = null;
 
-	public static LvlController1 Instance
-	{
-		get{
-			if(instance==null)
-			{
-				instance = FindObjectOfType(typeof(LvlController1)) as LvlController1;
-			}
-			return instance;
-		}
-	}
+	public static LvlController1 Instance => instance == null ? instance = FindObjectOfType(typeof(LvlController1)) as LvlController1 : instance;
 
 	public void lvlClicked(int lvl){
 

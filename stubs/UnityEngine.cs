@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		internal GameObject Clone(Transform parent)
 		{
-			GameObject copy = new GameObject(name) { layer = layer, activeSelf = activeSelf };
+			GameObject copy = new(name) { layer = layer, activeSelf = activeSelf };
 			copy.transform.parent = parent;
 			(copy.transform.position, copy.transform.rotation) = (transform.position, transform.rotation);
 			copy.components.AddRange(components.Skip(1).Select(c => c.CopyTo(copy)));
@@ -92,7 +92,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		// What the Inspector shows.
 		public override string ToString() => GetType().Name + string.Concat(GetType().GetFields()
 			.Select(f => $" {f.Name}={(f.GetValue(this) is Object o ? o.name : f.GetValue(this))}"));
 	}
@@ -189,7 +188,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random random = new System.Random();
+		static readonly System.Random random = new();
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
@@ -232,8 +231,9 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += mode == ForceMode.Impulse ? torque : torque * Time.fixedDeltaTime;
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Push(force, mode);
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Push(torque, mode);
+		static Vector3 Push(Vector3 v, ForceMode mode) => mode == ForceMode.Impulse ? v : v * Time.fixedDeltaTime;
 		public bool IsSleeping() => velocity.magnitude < 0.1f && angularVelocity.magnitude < 0.1f;
 
 		internal void Step(float dt)
@@ -243,11 +243,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction);
-	}
+	public struct Ray { public Vector3 origin, direction; }
 
 	public static class Physics
 	{
@@ -281,7 +277,7 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 pos)
 		{
 			float tan = (float)Math.Tan(Math.PI / 6);
-			return new(transform.position, transform.rotation * new Vector3((2 * pos.x - Screen.width) / Screen.height * tan, (2 * pos.y / Screen.height - 1) * tan, 1));
+			return new() { origin = transform.position, direction = transform.rotation * new Vector3((2 * pos.x - Screen.width) / Screen.height * tan, (2 * pos.y / Screen.height - 1) * tan, 1) };
 		}
 	}
 
@@ -313,9 +309,6 @@ namespace UnityEngine
 
 		public static void Start(Action builder)
 		{
-			objects.ToList().ForEach(Remove);
-			doomed.Clear();
-			timers.Clear();
 			PlayerPrefs.values.Clear();
 			(Time.time, fixedTime, Time.timeScale, Time.fixedDeltaTime) = (0, 0, 1, 0.02f);
 			(Application.targetFrameRate, quit, sceneToLoad, scene0) = (0, false, -1, builder);
@@ -341,11 +334,7 @@ namespace UnityEngine
 			float real = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 			Time.deltaTime = real * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach (MonoBehaviour b in Live().Where(b => !b.started))
-			{
-				b.started = true;
-				b.Send("Start");
-			}
+			Live().Where(b => !b.started).ToList().ForEach(b => { b.started = true; b.Send("Start"); });
 			for (; Time.fixedDeltaTime > 0 && fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
 			{
 				Live().ForEach(b => b.Send("FixedUpdate"));

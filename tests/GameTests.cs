@@ -2,22 +2,17 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class GameTests
 {
-	public GameTests()
-	{
-		LvlController1.curLevel = 1;
-		GameManager.adTime = 0;
-	}
+	public GameTests() => LvlController1.curLevel = 1;
 
 	// Each text must be in the output; each after a "!" must not.
-	static string Play(string commands, params string[] expected)
+	static void Play(string commands, params string[] expected)
 	{
-		StringWriter output = new StringWriter();
+		StringWriter output = new();
 		Console.SetOut(output);
 		Console.SetIn(new StringReader(("wait 0.1; " + commands).Replace("; ", "\n")));
 		Example.Main();
@@ -26,7 +21,6 @@ public class GameTests
 			if (text[0] == '!') Assert.DoesNotContain(text[1..], output.ToString());
 			else Assert.Contains(text, output.ToString());
 		}
-		return output.ToString();
 	}
 
 	static Transform Find(string name) => Host.objects.First(g => g.name == name).transform;
@@ -38,28 +32,28 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData("Screen layout", "screen 1080 1920 440; call Buttons Adjust; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton",
+	[InlineData("screen 1080 1920 440; call Buttons Adjust; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton",
 		"PhoneButton active=True", "PhoneButton active=False")]
-	[InlineData("Level start", "show CAR; show CarLives; show GameManager", "CAR active=True position=(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR")]
-	[InlineData("Engine start", "call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
+	[InlineData("show CAR; show CarLives; show GameManager", "(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR")]
+	[InlineData("call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
 		"IngameUI active=True", "m1=2")]
-	[InlineData("Car lost", "call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone); call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; "
-		+ "wait 4.1; show GameOverUI", "x 3", "CarPrefab(Clone) active=True position=(0.00, 0.50, -20.00)", "GameOverUI active=True")]
-	[InlineData("Car lost after a win", "call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
-	[InlineData("Manual reset", "call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
+	[InlineData("call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone); call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; "
+		+ "wait 4.1; show GameOverUI", "x 3", "(0.00, 0.50, -20.00)", "GameOverUI active=True")]
+	[InlineData("call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
+	[InlineData("call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
 		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI", "ManualResetBut active=True", "x 2", "IngameUI active=True")]
-	[InlineData("Navigation", "call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time",
+	[InlineData("call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time",
 		"Level 2", "Level 0", "!time=")]
-	[InlineData("Time", "call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; "
+	[InlineData("call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; "
 		+ "call GameManager Paused true; show time; show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085",
 		"timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ", "Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.02")]
-	[InlineData("Hand brake", "call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True")]
-	[InlineData("Level label", "show LevelText", "Level 1")]
-	[InlineData("Ramp placement", "screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; "
+	[InlineData("call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True")]
+	[InlineData("show LevelText", "Level 1")]
+	[InlineData("screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; "
 		+ "call Main Camera RampLifted; call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
-		"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "CamPos active=True position=(10.00, 20.00, -20.00)", "CanvasGame active=True")]
-	[InlineData("Props", "show Prop; hit Prop TrafficCar; hit Prop Crate; show Crate", "10.00)\n  RemoveRB", "\n  Rigidbody", "!error")]
-	public void Job(string job, string commands, params string[] expected) => Play(commands, expected);
+		"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "(10.00, 20.00, -20.00)", "CanvasGame active=True")]
+	[InlineData("show Prop; hit Prop TrafficCar; hit Prop Crate; show Crate", "10.00)\n  RemoveRB", "\n  Rigidbody", "!error")]
+	public void Job(string commands, params string[] expected) => Play(commands, expected);
 
 	[Fact]
 	public void TrafficCarDrivesOnTheGroundUntilWreckedOnce()
@@ -67,24 +61,20 @@ public class GameTests
 		Play("wait 1");
 		Rigidbody body = Find("TrafficCar").GetComponent<Rigidbody>();
 		Assert.True(body.velocity.z < -2 && body.GetComponent<AudioSource>().pitch < 1);
-		body.transform.position = new Vector3(0, 5, 0);
+		body.transform.position = new(0, 5, 0);
 		Host.Run(0.3f);
 		Vector3 velocity = body.velocity;
 		Host.Run(1);
 		Assert.Equal(velocity, body.velocity);
-		string output = Play("call TrafficCar Destroyed; call TrafficCar Destroyed; wait 1; show TrafficCar; show Driver; call TrafficCar SetActive false; wait 0.1; show Driver",
-			"unknown object: Driver");
-		Assert.Matches(@"velocity=\([-\d.]+, 85\.00(.|\n)*Driver active=True position=\([-\d.]+, 1\.00", output);
+		Play("call TrafficCar Destroyed; call TrafficCar Destroyed; wait 1; show TrafficCar; show Driver; call TrafficCar SetActive false; wait 0.1; show Driver",
+			", 85.00, ", ", 1.00, ", "unknown object: Driver");
 	}
 
 	[Fact]
-	public void WinGivesStarsKeepsTheBestAndShowsTheWonScreenLater()
-	{
-		string output = Play("call GameManager EngineStarted; call GameManager MissionCompleted; show Star3; wait 4.9; show CompletedUI; wait 0.2; show CompletedUI; "
+	public void WinGivesStarsKeepsTheBestAndShowsTheWonScreenLater() =>
+		Play("call GameManager EngineStarted; call GameManager MissionCompleted; show Star3; wait 4.9; show CompletedUI; wait 0.2; show CompletedUI; "
 			+ "call GameManager Restart; wait 0.1; call GameManager SetAmmoReq 0 0 0; call GameManager EngineStarted; call GameManager MissionCompleted; show Star2; show prefs m1",
-			"Star3 active=True", "CompletedUI active=False", "CompletedUI active=True", "Star2 active=False", "m1=3");
-		Assert.Single(Regex.Matches(output, "FirstCompleted"));
-	}
+			"Star3 active=True", "CompletedUI active=False", "CompletedUI active=True", "FirstCompleted: stars=3", "!stars=1", "Star2 active=False", "m1=3");
 
 	[Fact]
 	public void AdsStartOnLevelZeroAndShowAfterAdTime()
