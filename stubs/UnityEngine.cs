@@ -81,7 +81,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
+		public override string name => gameObject.name;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T GetComponentInParent<T>() where T : class => GetComponent<T>() ?? transform.parent?.GetComponentInParent<T>();
 
@@ -193,11 +193,7 @@ namespace UnityEngine
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
 
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int(LayerMask mask) => mask.value;
-	}
+	public struct LayerMask { public int value; public static implicit operator int(LayerMask mask) => mask.value; }
 
 	public class SerializeField : Attribute { }
 	public enum Space { World, Self }
@@ -212,11 +208,7 @@ namespace UnityEngine
 	public class Collision { public GameObject gameObject; }
 	public class AudioClip : Object { }
 
-	public static class Application
-	{
-		public static int targetFrameRate;
-		public static void Quit() => Host.quit = true;
-	}
+	public static class Application { public static int targetFrameRate; public static void Quit() => Host.quit = true; }
 
 	public static class PlayerPrefs
 	{
@@ -250,7 +242,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, -1, out hitInfo);
 
-		// Boxes are axis-aligned, centred on their transforms.
 		static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
 		{
 			hit = default;

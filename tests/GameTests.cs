@@ -38,10 +38,11 @@ public class GameTests
 	[InlineData("call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
 		"IngameUI active=True", "m1=2")]
 	[InlineData("call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone); call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; "
-		+ "wait 4.1; show GameOverUI", "x 3", "(0.00, 0.50, -20.00)", "GameOverUI active=True")]
+		+ "wait 4.1; show GameOverUI; call GameManager MissionCompleted; show prefs m1", "x 3", "(0.00, 0.50, -20.00)", "GameOverUI active=True", "m1=0")]
 	[InlineData("call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
 	[InlineData("call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
-		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI", "ManualResetBut active=True", "x 2", "IngameUI active=True")]
+		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI; "
+		+ "call GameManager SetAmmoReq 1 1 1; call GameManager ShowManualReset; show ManualResetBut", "ManualResetBut active=True", "x 2", "IngameUI active=True", "ManualResetBut active=False")]
 	[InlineData("call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time",
 		"Level 2", "Level 0", "!time=")]
 	[InlineData("call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; "
@@ -88,7 +89,8 @@ public class GameTests
 	public void MenuCameraCirclesItsTargetAndTheSignFacesTheCamera()
 	{
 		Play("call Main Camera ActivatePlacement true; wait 3");
-		Assert.Equal(new Vector3(0, 5, -15).magnitude, Find("MenuCam").position.magnitude, 0);
+		Vector3 menuCam = Find("MenuCam").position;
+		Assert.True(menuCam.x > 5 && Math.Round(menuCam.magnitude) == 16);
 		Faces("MenuCam", "Level");
 		Faces("Sign", "Main Camera");
 	}
