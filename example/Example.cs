@@ -1,4 +1,4 @@
-// The engine's part: builds the scene, runs its frames and passes on the commands (README.md).
+// The engine's part: the scene, its frames and the commands (README.md).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -125,7 +125,7 @@ public static class Example
 		placement.enabled = false;
 		placement.camPos = Make("CamPos", null, true, new(0, 20, -20)).transform;
 		placement.camPos.rotation = Quaternion.Euler(45, 0, 0);
-		placement.ramp = Make("Ramp", prefabs);
+		placement.ramp = Make("Ramp", prefabs, true, Vector3.up);
 		placement.canvasGame = Make("CanvasGame");
 		placement.canvasPlacement = Make("CanvasPlacement", null, false);
 		(placement.smoothFollow, placement.smoothLook) = (5, 5);

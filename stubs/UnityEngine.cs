@@ -218,7 +218,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) => values.ContainsKey(key);
 	}
 
-	// Mass and inertia are 1; no gravity and no contacts.
+	// Mass 1; no gravity, no contacts.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
@@ -272,18 +272,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioSource : Component
-	{
-		public float pitch = 1;
-		public bool isPlaying;
-		public void Play() => isPlaying = true;
-	}
-
-	public class Animator : Component
-	{
-		public string trigger;
-		public void SetTrigger(string name) => trigger = name;
-	}
+	public class AudioSource : Component { public float pitch = 1; public bool isPlaying; public void Play() => isPlaying = true; }
+	public class Animator : Component { public string trigger; public void SetTrigger(string name) => trigger = name; }
 
 	// Not Unity's: builds a scene and runs its frames.
 	public static class Host

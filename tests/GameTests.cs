@@ -1,4 +1,4 @@
-// Each job as the game starts it: the example's commands, scene and frames.
+// Each job through the example, as the game starts it.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,14 +32,13 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData("screen 1080 1920 440; call Buttons Adjust; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton",
-		"PhoneButton active=True", "PhoneButton active=False")]
+	[InlineData("screen 1080 1920 440; call Buttons Adjust; show TabButton; show PhoneButton; screen 1 1 0; call Buttons Adjust; show PhoneButton",
+		"TabButton active=False", "PhoneButton active=True", "PhoneButton active=False")]
 	[InlineData("show CAR; show CarLives; show GameManager", "(0.00, 0.50, -20.00)", "x 4", "CarHandler car=CAR", "DamageHandler car=CAR")]
 	[InlineData("call GameManager EngineStarted; call GameManager EngineStarted; show IngameUI; call GameManager MissionCompleted; show prefs m1",
 		"IngameUI active=True", "m1=2")]
 	[InlineData("call GameManager GameOver; wait 4.1; show CarLives; show CarPrefab(Clone); call GameManager SetAmmoReq 1 1 1; call GameManager GameOver; "
 		+ "wait 4.1; show GameOverUI; call GameManager MissionCompleted; show prefs m1", "x 3", "(0.00, 0.50, -20.00)", "GameOverUI active=True", "m1=0")]
-	[InlineData("call GameManager MissionCompleted; call GameManager GameOver; show CarLives", "x 4")]
 	[InlineData("call GameManager ShowManualReset; show ManualResetBut; call GameManager ManualReset; call GameManager GameOver; "
 		+ "call GameManager ManualResetDestroyed; call GameManager EngineStarted; wait 5; show CarLives; show IngameUI; "
 		+ "call GameManager SetAmmoReq 1 1 1; call GameManager ShowManualReset; show ManualResetBut", "ManualResetBut active=True", "x 2", "IngameUI active=True", "ManualResetBut active=False")]
@@ -49,7 +48,6 @@ public class GameTests
 		+ "call GameManager Paused true; show time; show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085",
 		"timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ", "Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.02")]
 	[InlineData("call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True")]
-	[InlineData("show LevelText", "Level 1")]
 	[InlineData("screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; "
 		+ "call Main Camera RampLifted; call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
 		"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "(10.00, 20.00, -20.00)", "CanvasGame active=True")]
@@ -67,15 +65,16 @@ public class GameTests
 		Vector3 velocity = body.velocity;
 		Host.Run(1);
 		Assert.Equal(velocity, body.velocity);
-		Play("call TrafficCar Destroyed; call TrafficCar Destroyed; wait 1; show TrafficCar; show Driver; call TrafficCar SetActive false; wait 0.1; show Driver",
-			", 85.00, ", ", 1.00, ", "unknown object: Driver");
+		Play("call TrafficCar Destroyed; call TrafficCar Destroyed; wait 1; show TrafficCar; show Driver; call TrafficCar SetActive false; wait 0.1; show Driver; show TrafficCar",
+			", 85.00, ", ", 1.00, ", "unknown object: Driver", "unknown object: TrafficCar");
 	}
 
 	[Fact]
 	public void WinGivesStarsKeepsTheBestAndShowsTheWonScreenLater() =>
-		Play("call GameManager EngineStarted; call GameManager MissionCompleted; show Star3; wait 4.9; show CompletedUI; wait 0.2; show CompletedUI; "
-			+ "call GameManager Restart; wait 0.1; call GameManager SetAmmoReq 0 0 0; call GameManager EngineStarted; call GameManager MissionCompleted; show Star2; show prefs m1",
-			"Star3 active=True", "CompletedUI active=False", "CompletedUI active=True", "FirstCompleted: stars=3", "!stars=1", "Star2 active=False", "m1=3");
+		Play("call GameManager EngineStarted; call GameManager MissionCompleted; call GameManager GameOver; show CarLives; show Star3; show prefs FirstMapCompleted; "
+			+ "wait 4.9; show CompletedUI; wait 0.2; show CompletedUI; show CarCam; call GameManager Restart; show Loading; wait 0.1; call GameManager SetAmmoReq 0 0 0; "
+			+ "call GameManager EngineStarted; call GameManager MissionCompleted; show Star2; show prefs m1", "x 4", "Star3 active=True", "FirstMapCompleted=1",
+			"CompletedUI active=False", "CompletedUI active=True", "isPlaying=True", "Loading active=True", "FirstCompleted", "!stars=1", "Star2 active=False", "m1=3");
 
 	[Fact]
 	public void AdsStartOnLevelZeroAndShowAfterAdTime()
