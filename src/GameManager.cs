@@ -45,6 +45,7 @@ public class GameManager : MonoBehaviour {
 
 	public Slider timeSlider;
 	public GameObject[] slowmos;
+	private float timeScale = 1f;
 
 	public GameObject loading;
 
@@ -103,9 +104,10 @@ public class GameManager : MonoBehaviour {
 	public void Paused(bool paused){
 
 		if (paused) {
+			timeScale = Time.timeScale;
 			Time.timeScale = 0;
 		} else {
-			Time.timeScale = 1;
+			Time.timeScale = timeScale;
 		}
 	}
 
@@ -117,7 +119,7 @@ public class GameManager : MonoBehaviour {
 	public void RestoreTime(){
 		
 		Time.timeScale = 1f;
-		Time.fixedDeltaTime = 0.02f;
+		Time.fixedDeltaTime = 0.015f;
 	}
 
 	public void SlowMotion(){

@@ -273,7 +273,7 @@ namespace UnityEngine
 	}
 
 	public class AudioSource : Component { public float pitch = 1; public bool isPlaying; public void Play() => isPlaying = true; }
-	public class Animator : Component { public string trigger; public void SetTrigger(string name) => trigger = name; }
+	public class Animator : Component { public void SetTrigger(string name) { } }
 
 	// Not Unity's: builds a scene and runs its frames.
 	public static class Host

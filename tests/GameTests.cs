@@ -44,9 +44,9 @@ public class GameTests
 		+ "call GameManager SetAmmoReq 1 1 1; call GameManager ShowManualReset; show ManualResetBut", "ManualResetBut active=True", "x 2", "IngameUI active=True", "ManualResetBut active=False")]
 	[InlineData("call GameManager Nextlevel; wait 0.1; show LevelText; call GameManager MainMenu; wait 0.1; show LevelText; call GameManager Exit; show time",
 		"Level 2", "Level 0", "!time=")]
-	[InlineData("call GameManager SlowMotion; show time; call GameManager ActivateSlowMoSlider; call GameManager TimeSlider 0.5; show time; "
-		+ "call GameManager Paused true; show time; show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085",
-		"timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ", "Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.02")]
+	[InlineData("call GameManager SlowMotion; call GameManager Paused true; show time; call GameManager Paused false; show time; call GameManager ActivateSlowMoSlider; "
+		+ "call GameManager TimeSlider 0.5; show time; show Slowmo3; call GameManager RestoreTime; show time", "timeScale=0.55 fixedDeltaTime=0.0085",
+		"timeScale=0.5 fixedDeltaTime=0.0075", "timeScale=0 ", "Slowmo3 active=True", "timeScale=1 fixedDeltaTime=0.015")]
 	[InlineData("call GameManager Braked; wait 2.9; show HandBrake; wait 0.2; show HandBrake", "interactable=False", "interactable=True")]
 	[InlineData("screen 1920 1080 96; mouse 960 540; call Main Camera ActivatePlacement true; wait 3; call Main Camera RampPressed; wait 0.1; "
 		+ "call Main Camera RampLifted; call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
