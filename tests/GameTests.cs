@@ -1,4 +1,4 @@
-// Each job through the example, as the game starts it.
+// The game played through the example, as it starts.
 using System;
 using System.IO;
 using System.Linq;
@@ -52,7 +52,7 @@ public class GameTests
 		+ "call Main Camera RampLifted; call Main Camera MoveDown true; wait 0.495; call Main Camera ActivatePlacement false; show Ramp(Clone); show CamPos; show CanvasGame",
 		"Ramp(Clone) active=True position=(0.00, 0.00, 0.00)", "(10.00, 20.00, -20.00)", "CanvasGame active=True")]
 	[InlineData("show Prop; hit Prop TrafficCar; hit Prop Crate; show Crate", "10.00)\n  RemoveRB", "\n  Rigidbody", "!error")]
-	public void Job(string commands, params string[] expected) => Play(commands, expected);
+	public void PlaysFromTheExample(string commands, params string[] expected) => Play(commands, expected);
 
 	[Fact]
 	public void TrafficCarDrivesOnTheGroundUntilWreckedOnce()
